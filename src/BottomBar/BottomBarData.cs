@@ -33,8 +33,8 @@ namespace Lornevia.MenuManagement.BottomBar
         private string _selection;
 
         /// <summary>
-        /// The manager exists only after Load, so a value set earlier is stored but not passed on
-        /// here.
+        /// The manager exists only after Load, so a value set earlier is stored here and passed on
+        /// by Load.
         /// </summary>
         private bool _useUtc;
         public bool UseUTC
@@ -169,6 +169,7 @@ namespace Lornevia.MenuManagement.BottomBar
             }
 
             _dateAndTimeManager = new DateAndTimeManager(locator);
+            _dateAndTimeManager.UseUTC = _useUtc;
             _dateAndTimeManager.OnDateAndTimeChanged += DateAndTimeManagerOnDateAndTimeChanged;
 
             // List with the colors for the echogram color scale

@@ -102,7 +102,7 @@ namespace Lornevia.MenuManagement.BottomBar
 
         /// <summary>
         /// Date and time strings follow the current culture. Only the DateAndTime setter raises
-        /// OnDateAndTimeChanged; assigning ToolTipText raises nothing.
+        /// OnDateAndTimeChanged; assigning ToolTipText raises nothing, so it is set first.
         /// </summary>
         private void UpdateTime(DateTime dateTime)
         {
@@ -111,19 +111,19 @@ namespace Lornevia.MenuManagement.BottomBar
             switch (_operation)
             {
                 case Operation.Inactive:
-                    DateAndTime = time;
                     ToolTipText = _toolTipTime + ": " + dateTime.ToString("d MMM yyyy") + "   " +
                                   dateTime.ToLongTimeString() + zone;
+                    DateAndTime = time;
                     break;
                 case Operation.Normal:
-                    DateAndTime = "P: " + time;
                     ToolTipText = _toolTipPingTime + ": " + dateTime.ToString("d MMM yyyy") + "   " +
                                   dateTime.ToString("HH:mm:ss.ff") + zone;
+                    DateAndTime = "P: " + time;
                     break;
                 case Operation.Replay:
-                    DateAndTime = "R: " + time;
                     ToolTipText = _toolTipReplayTime + ": " + dateTime.ToString("d MMM yyyy") + "   " +
                                   dateTime.ToString("HH:mm:ss.ff") + zone;
+                    DateAndTime = "R: " + time;
                     break;
             }
         }
