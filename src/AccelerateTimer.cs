@@ -34,7 +34,7 @@ namespace Lornevia.MenuManagement
                 if (tickCounter < 10)
                 {
                     acc = Accelerate.Yes;
-                    IntervalInMs = 900 / tickCounter;
+                    Interval = new TimeSpan(0, 0, 0, 0, 900 / tickCounter);
                 }
                 else if (tickCounter < 20) // Acceleration plus 1
                 {
@@ -67,7 +67,8 @@ namespace Lornevia.MenuManagement
         public void Start(bool increment)
         {
             m_increment = increment;
-            // Resets the count so every hold begins with a plain step, using the stored interval.
+            // Resets the count and the interval so every hold begins with a plain step after the
+            // full stored interval.
             IntervalInMs = m_intervalInMs;
             tickCounter = 0;
             Start();

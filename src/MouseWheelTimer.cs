@@ -10,6 +10,7 @@ namespace Lornevia.MenuManagement
     public class MouseWheelTimer : DispatcherTimer
     {
         private IMenuItemData m_menuItemData;
+        private bool m_increment;
 
         public MouseWheelTimer(IMenuItemData menuItemData)
         {
@@ -19,19 +20,28 @@ namespace Lornevia.MenuManagement
         }
 
         /// <summary>
-        /// One-shot: the timer makes a single Increment with Accelerate.No, then stops itself.
+        /// One-shot: the timer makes a single step with Accelerate.No in the last notch's
+        /// direction, then stops itself.
         /// </summary>
         private void MouseWheelTimer_Tick(object sender, EventArgs e)
         {
             if (m_menuItemData != null)
             {
-                m_menuItemData.Increment(Accelerate.No);
+                if (m_increment)
+                {
+                    m_menuItemData.Increment(Accelerate.No);
+                }
+                else
+                {
+                    m_menuItemData.Decrement(Accelerate.No);
+                }
             }
             this.Stop();
         }
 
         public void Increment()
         {
+            m_increment = true;
             if (m_menuItemData != null)
             {
                 m_menuItemData.Increment(Accelerate.Yes);
@@ -41,6 +51,7 @@ namespace Lornevia.MenuManagement
 
         public void Decrement()
         {
+            m_increment = false;
             if (m_menuItemData != null)
             {
                 m_menuItemData.Decrement(Accelerate.Yes);

@@ -72,7 +72,7 @@ namespace Lornevia.MenuManagement.Menu
         {
             switch (e.Key)
             {
-                // Escape discards the edit by reloading the stored value and forces the item
+                // Escape discards the edit by reloading the shown value and forces the item
                 // closable.
                 case Key.Escape:
                     contextEditField.Text = _menuItemData.GetValue();

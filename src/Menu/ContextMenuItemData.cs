@@ -576,7 +576,7 @@ namespace Lornevia.MenuManagement.Menu
         /// Flips a leading minus: "5" becomes "-5" and "-5" becomes "5"; null and empty strings are
         /// returned unchanged.
         /// </summary>
-        private static string ChangeSign(string p)
+        internal static string ChangeSign(string p)
         {
             string s = p;
             if (p != null)

@@ -84,8 +84,6 @@ namespace Lornevia.MenuManagement.Menu
                     switch (nodeType)
                     {
                         case "Dialog":
-                            // Dialog and Command build the same button; only Dialog calls
-                            // AdvicePosition before LoadData.
                             newMenuItemData = new DialogMenuItemData(((IMenuItemData)contextMenuItemData).StateStorage, _contextCenteredSizes);
                             menuSystem.AdvicePosition(newMenuItemData);
                             newMenuItemData.LoadData(node, ((IMenuItemData)contextMenuItemData).Locator, contextButtonHeight);
@@ -93,8 +91,8 @@ namespace Lornevia.MenuManagement.Menu
                             break;
 
                         case "Command":
-                            newMenuItemData = new DialogMenuItemData(((IMenuItemData)contextMenuItemData).StateStorage, _contextCenteredSizes);
-                            newMenuItemData.LoadData(node, ((IMenuItemData)contextMenuItemData).Locator, contextButtonHeight); _contextWindow.AddMenuItem(new LevelTwoDialogButton(menuSystem, newMenuItemData), contextButtonHeight, 0.0);
+                            newMenuItemData = new CommandMenuItemData(((IMenuItemData)contextMenuItemData).StateStorage, _contextCenteredSizes);
+                            newMenuItemData.LoadData(node, ((IMenuItemData)contextMenuItemData).Locator, contextButtonHeight); _contextWindow.AddMenuItem(new LevelTwoCommandButton(menuSystem, newMenuItemData), contextButtonHeight, 0.0);
                             break;
 
                         case "Bool":

@@ -194,7 +194,11 @@ namespace Lornevia.MenuManagement.Menu
             }
             LanguageManager = locator.LocateService(typeof(ILanguageManager)) as ILanguageManager;
             if (null != LanguageManager)
+            {
                 LanguageManager.Advice(this);
+                // The title is shown from the start, not only after a language change.
+                LoadTexts();
+            }
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -337,19 +341,24 @@ namespace Lornevia.MenuManagement.Menu
 
         public void SetValue()
         {
-            if (null != Parameter)
+            if (null != Parameter && TheValue != GetValue())
             {
                 // Pushes the locally held text into the parameter. It is empty unless a subclass
-                // fills TheValue.
-                Parameter.Value = TheValue;
+                // fills TheValue. The text is the shown one, so the sign is undone and the
+                // parameter converts it from display units. Unchanged text writes nothing, so
+                // closing the field or Escape never writes back a rounded display value.
+                Parameter.DisplayValueWithoutUnit = Parameter.ChangeSign ? ContextMenuItemData.ChangeSign(TheValue) : TheValue;
             }
         }
 
+        /// <summary>
+        /// The value as shown: in display units, sign-flipped when the parameter changes sign.
+        /// </summary>
         public string GetValue()
         {
              if (null != Parameter)
              {
-                 return Parameter.Value;
+                 return Parameter.ChangeSign ? ContextMenuItemData.ChangeSign(Parameter.DisplayValueWithoutUnit) : Parameter.DisplayValueWithoutUnit;
              }
             // Empty string, not null, when no parameter was configured.
             return "";

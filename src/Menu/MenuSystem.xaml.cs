@@ -545,6 +545,8 @@ namespace Lornevia.MenuManagement.Menu
         public void AdvicePosition(IMenuItemData menuItemData)
         {
             OnMenuPositionChanged += menuItemData.OnMenuPositionChanged;
+            // Items built after the side was set get it at once.
+            menuItemData.OnMenuPositionChanged(this, null);
         }
 
         private void ParameterProviderParameterChanged(object sender, ParameterChangedEventArgs args)
@@ -846,6 +848,8 @@ namespace Lornevia.MenuManagement.Menu
             // The pin button goes to the side away from the screen edge: left when the menu is
             // shown on the right, and right otherwise.
             buttonPinMenuOnOff.HorizontalAlignment = _menuShownRightParameter.GetValue() ? HorizontalAlignment.Left : HorizontalAlignment.Right;
+            MenuIsRight = _menuShownRightParameter.GetValue();
+            Position = MenuIsRight ? MenuPosition.Right : MenuPosition.Left;
         }
 
         private void MenuPinnedParameterValueChangeEvent(object sender, ParameterProxy.ValueChangeEventArgs args)
@@ -862,6 +866,12 @@ namespace Lornevia.MenuManagement.Menu
             }
         }
 
+
+        private void ButtonPinMenuOnOffClick(object sender, RoutedEventArgs e)
+        {
+            // The icon follows the parameter's echo.
+            _menuPinnedParameter.Set(!_menuPinnedParameter.GetValue());
+        }
 
         private void SetMenuPinnedState()
         {
