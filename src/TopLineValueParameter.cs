@@ -259,7 +259,7 @@ namespace Lornevia.MenuManagement
             {
                 untranslatedUnit = e.Unit;
             }
-            else if (untranslatedName != e.Unit)
+            else if (!String.IsNullOrEmpty(e.Unit))
             {
                 untranslatedUnit = e.Unit;
             }

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows.Controls;
 using Lornevia.CommonAndInterfaces.ManagedInterfaces;
+using Lornevia.MenuManagement.MenuParameters;
 
 namespace Lornevia.MenuManagement.Menu
 {
@@ -95,12 +96,12 @@ namespace Lornevia.MenuManagement.Menu
             // Limits change only when both bounds arrive; otherwise the previous range is kept.
             if (e.Maximum != null && e.Minimum != null)
             {
-                // With a sign change both limits are stored as Double, so Validate then parses as
-                // Double even for integer parameters.
+                // With a sign change the limits are negated and swapped, and both are stored as
+                // Double, so Validate then parses as Double even for integer parameters.
                 if (changeSign)
                 {
-                    Max = (Double)(Double)e.Minimum*(-1);
-                    Min = (Double)e.Maximum;
+                    Max = Convert.ToDouble(e.Minimum, NumberFormatInfo.InvariantInfo)*(-1);
+                    Min = Convert.ToDouble(e.Maximum, NumberFormatInfo.InvariantInfo)*(-1);
                 }
                 else
                 {

@@ -169,7 +169,11 @@ namespace Lornevia.MenuManagement.MenuParameters
 					(!FreeRunning) &&
 					IsClicked &&
 					!HasApplyToAllAttribute())
+				{
+					// Cleared first, as the writes echo back here while applying.
+					IsClicked = false;
 					Parent.ApplyToAll();
+				}
 
 				// IsClicked is cleared on every call, so each click can trigger at most one apply.
 				IsClicked = false;
@@ -885,7 +889,7 @@ namespace Lornevia.MenuManagement.MenuParameters
 					_enabled = value;
 					// A disabled button clears its value text.
 					if (!_enabled)
-						_parameterStringValue = "";
+						_parameterStringValue = displayValueWithoutUnit = "";
 
 					NotifyChanges();
 				}
@@ -923,7 +927,7 @@ namespace Lornevia.MenuManagement.MenuParameters
 				displayValueWithoutUnit = value;
 				// The text entered in display units is converted to an internal value before it is
 				// passed on as Value.
-				Value = Unit != null ? Unit.InternalValue(Convert.ToDouble(value)).ToString() : value;
+				Value = Unit != null ? Unit.InternalValue(Convert.ToDouble(value, NumberFormatInfo.InvariantInfo)).ToString(NumberFormatInfo.InvariantInfo) : value;
 			}
 		}
 
@@ -1081,6 +1085,7 @@ namespace Lornevia.MenuManagement.MenuParameters
 		{
 			string oldString = _parameterStringValue;
 			_parameterStringValue = GetString(UntranslatedValue);
+			MakeDisplayValue();
 
 			// Listeners are notified only when the translation changes the text.
 			if (oldString != _parameterStringValue)

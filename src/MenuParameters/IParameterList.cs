@@ -4,11 +4,12 @@ namespace Lornevia.MenuManagement.MenuParameters
     /// <summary>
     /// Selectable value list behind a list button; moving the selection raises OnListIndexChanged.
     /// </summary>
-    public interface IParameterList
+    public interface IParameterList : System.Collections.Generic.IEnumerable<IParameterShowValues>
     {
         void Decrement();
         void Increment();
         int Count { get; }
+        IParameterShowValues this[int index] { get; }
         string Namespace { set; }
         IDisplayButtonParameter Parameter { get; set; }
         int SelectedIndex { get; set; }
