@@ -347,6 +347,7 @@ namespace Lornevia.MenuManagement.TopBar
         /// </summary>
         private void SetLetterVisibility(int index, Visibility visibility)
         {
+            if (index < 4 || index - 4 >= _visibilityLetters.Length) return;
             _visibilityLetters[index - 4] = visibility;
             Notify("Visibility" + index);
         }

@@ -213,7 +213,7 @@ namespace Lornevia.MenuManagement.TopBar
             result = 0;
             var paramStg = new ParamStg(pUnkStateContext);
 
-            if ((Convert.ToInt32(PersistStateFlags.PersistStateFlag.PersistFactoryDefault) & persistStateFlag) != 0)
+            if ((Convert.ToInt32(PersistStateFlags.PersistFactoryDefault) & persistStateFlag) != 0)
             {
                 //restore factory default state:
                 _valuesList.ValuesListString = paramStg.GetStrValue("ValuesList", "OwnShipNavigation|1;OwnShipHeading|1;OwnShipSpeed|1;");

@@ -60,6 +60,7 @@ namespace Lornevia.MenuManagement.TopBar
             buttonMenuOnOff.DataContext = null;
             buttonSnapshot.DataContext = null;
             buttonRecord.DataContext = null;
+            buttonEvent.DataContext = null;
             buttonAlarm.DataContext = null;
             buttonMinimize.DataContext = null;
             buttonNormalizeMaximize.DataContext = null;
@@ -748,6 +749,27 @@ namespace Lornevia.MenuManagement.TopBar
         private void ButtonHelpClick(object sender, RoutedEventArgs e)
         {
             _topBarData.ShowHelp(this);
+        }
+
+        private void ButtonMinimizeClick(object sender, RoutedEventArgs e)
+        {
+            Application.Current.MainWindow.WindowState = WindowState.Minimized;
+        }
+
+        /// <summary>
+        /// The icon follows through MainWindow_StateChanged.
+        /// </summary>
+        private void ButtonNormalizeMaximizeClick(object sender, RoutedEventArgs e)
+        {
+            var mainWindow = Application.Current.MainWindow;
+            mainWindow.WindowState = mainWindow.WindowState == WindowState.Maximized
+                                         ? WindowState.Normal
+                                         : WindowState.Maximized;
+        }
+
+        private void ButtonOffApplicationClick(object sender, RoutedEventArgs e)
+        {
+            Application.Current.MainWindow.Close();
         }
 
         #endregion Event Handlers

@@ -241,7 +241,7 @@ namespace Lornevia.MenuManagement.TopBar.SaAlarmButtons
                     SaDisabledTextVisibility = true;
                     break;
                 default:
-                    SaAlarmLimit0Visibility = SaAlarmLimit1Visibility = true;
+                    AdjustValueVisibilities();
                     SaDisabledTextVisibility = false;
                     break;
             }
