@@ -1,5 +1,3 @@
-using System;
-using System.Globalization;
 using System.Xml;
 using Lornevia.CommonAndInterfaces.ManagedInterfaces;
 using Lornevia.CommonAndInterfaces.Utility.Parameter.User;
@@ -9,138 +7,16 @@ namespace Lornevia.MenuManagement.MenuParameters
     /// <summary>
     /// A menu button parameter holding a 64-bit integer (XML type "long").
     /// </summary>
-    public class LongLongDisplayButtonParameter : DisplayButtonParameter
+    public class LongLongDisplayButtonParameter : NumericDisplayButtonParameter
     {
-        private readonly LongLongParameterProxy _parameter;
-
         public LongLongDisplayButtonParameter(IButtonParameter parent, LongLongParameterProxy parameter, XmlNode parameterNode, IServiceLocator locator)
-            : base(parent, parameter, parameterNode, locator)
+            : base(parent, parameter, parameterNode, locator, typeof(long))
         {
-            _parameter = parameter;
         }
 
         public override string ParameterType
         {
             get { return "long"; }
-        }
-
-        /// <summary>
-        /// Takes the shown (multiplied) value as invariant text and writes it in server units.
-        /// </summary>
-        public override string Value
-        {
-            get { return base.Value; }
-            set
-            {
-                double newValue;
-                if (!Double.TryParse(value, NumberStyles.Float, NumberFormatInfo.InvariantInfo, out newValue))
-                    return;
-
-                // The list and the parameter write the current value back on every update, so an
-                // unchanged value is not written again.
-                long serverValue = (long) Math.Round(newValue / MultiplyFactor);
-                if (ParameterValue != null && serverValue == ServerValue)
-                    return;
-
-                base.Value = value;
-                _parameter.Set(serverValue);
-            }
-        }
-
-        /// <summary>
-        /// The value in server units, as the server sent it.
-        /// </summary>
-        private long ServerValue
-        {
-            get { return (long) Math.Round(Convert.ToDouble(ParameterValue) / MultiplyFactor); }
-        }
-
-        public override void Increment(Accelerate accelerate)
-        {
-            if (List != null)
-                List.Increment();
-            else
-                Step(GetStep(), accelerate);
-        }
-
-        public override void Decrement(Accelerate accelerate)
-        {
-            if (List != null)
-                List.Decrement();
-            else
-                Step(-GetStep(), accelerate);
-        }
-
-        /// <summary>
-        /// Steps the value by the accelerated step, within Minimum and Maximum.
-        /// </summary>
-        private void Step(double step, Accelerate accelerate)
-        {
-            SetAccelerate(accelerate, ref step);
-            if (ParameterValue == null)
-                return;
-
-            double newValue = Math.Round((Convert.ToDouble(ParameterValue) + step) / MultiplyFactor);
-            if (MinimumValue != null)
-                newValue = Math.Max(newValue, Convert.ToDouble(MinimumValue, NumberFormatInfo.InvariantInfo));
-            if (MaximumValue != null)
-                newValue = Math.Min(newValue, Convert.ToDouble(MaximumValue, NumberFormatInfo.InvariantInfo));
-            if ((long) newValue == ServerValue)
-                return;
-
-            IsClicked = true;
-            _parameter.Set((long) newValue);
-
-            // While free running our own echoes are ignored, so the shown value is refreshed here.
-            if (FreeRunning)
-            {
-                ParameterValue = MultiplyWithFactor((long) newValue);
-                displayValueWithoutUnit = Unit != null ? Unit.DisplayValueWithoutUnit(ParameterValue) :
-                    OutputFormat != null ? ((double) ParameterValue).ToString(OutputFormat, NumberFormatInfo.InvariantInfo) : GetParameterText(ParameterValue);
-                CheckMinMax();
-                NotifyChanges();
-            }
-        }
-
-        public override void DoCommand()
-        {
-            if (CommandText != null)
-                _parameter.Set(Int64.Parse(CommandText, NumberFormatInfo.InvariantInfo));
-        }
-
-        /// <summary>
-        /// A list decides from its index; a pressedValue pair keeps the pressed state it set;
-        /// otherwise MinValue or MaxValue at the limits (in server units) and Normal between.
-        /// </summary>
-        protected override void CheckMinMax()
-        {
-            if (CheckListMinMax(false) || (PressedValues != null && PressedValues.Length == 2))
-                return;
-
-            double value = ServerValue;
-            if (MinimumValue != null && value <= Convert.ToDouble(MinimumValue, NumberFormatInfo.InvariantInfo))
-                PlusMinusState = PlusMinusState.MinValue;
-            else if (MaximumValue != null && value >= Convert.ToDouble(MaximumValue, NumberFormatInfo.InvariantInfo))
-                PlusMinusState = PlusMinusState.MaxValue;
-            else
-                PlusMinusState = PlusMinusState.Normal;
-        }
-
-        protected override string GetParameterText(object parameterValue)
-        {
-            return Convert.ToString(parameterValue, NumberFormatInfo.InvariantInfo);
-        }
-
-        /// <summary>
-        /// Without a factor or format the value stays a long, so list and map keys match it;
-        /// otherwise it becomes a double, as the format needs.
-        /// </summary>
-        protected override object MultiplyWithFactor(object parameterValue)
-        {
-            if (MultiplyFactor == 1 && OutputFormat == null)
-                return parameterValue;
-
-            return Convert.ToDouble(parameterValue) * MultiplyFactor;
         }
     }
 }
