@@ -2,14 +2,11 @@ using System.Windows.Controls;
 using System.Xml;
 using Lornevia.CommonAndInterfaces.ManagedInterfaces;
 using Lornevia.CommonAndInterfaces.Utility;
-using Lornevia.MenuManagement.MenuParameters;
 
 namespace Lornevia.MenuManagement.TopBar
 {
     /// <summary>
-    /// One button per Panes/Pane entry of the top bar node, e.g.
-    /// &lt;Pane icon="IconSaViewAll"&gt;&lt;Parameter ... command="..."/&gt;&lt;/Pane&gt;.
-    /// The button shows the entry's icon and a click runs its Parameter command.
+    /// One command button per Panes/Pane entry of the top bar node (see CommandButtons).
     /// </summary>
     public partial class Panes : UserControl, IMenu
     {
@@ -24,16 +21,7 @@ namespace Lornevia.MenuManagement.TopBar
         public void Load(XmlNode menuItemNode, IServiceLocator locator)
         {
             double size = WpfScreenMeasure.Dimension(XmlHelpers.GetAttribute(menuItemNode, "height", "0.05")) * 0.75;
-            foreach (XmlNode paneNode in menuItemNode.SelectNodes("Panes/Pane"))
-            {
-                IDisplayButtonParameter parameter =
-                    ParameterHelperMethods.MakeParameter(null, paneNode.SelectSingleNode("Parameter"), locator);
-                string icon = XmlUtilites.GetXmlAttribute(paneNode, "icon");
-                var button = new Button();
-                new ButtonBuilder(locator, button, size, icon + "Normal", icon + "Disabled", 1.0);
-                button.Click += (sender, args) => parameter.DoCommand();
-                panel.Children.Add(button);
-            }
+            CommandButtons.Add(panel, menuItemNode.SelectNodes("Panes/Pane"), size, locator);
         }
 
         public bool HasMenuItems
