@@ -161,9 +161,6 @@ namespace Lornevia.MenuManagement.MenuParameters
       try
       {
         _paramSet = new ParameterProxySet(parameterServer);
-        // The display proxy is added first, so it has the server before the active source answers:
-        // LookUp takes the server from it.
-        _paramSet.Add(DisplayParameter.Parameter);
         // With an active source the display parameter gets its path later from a look-up. Without
         // one, it is initialized directly from its own description.
         if (_activeParameterName != null)
@@ -183,6 +180,7 @@ namespace Lornevia.MenuManagement.MenuParameters
           DisplayParameter.Initialize();
         }
 
+        _paramSet.Add(DisplayParameter.Parameter);
         // The prefix is set on the display parameter before the set subscribes, so the first
         // subscription already uses it.
         DisplayParameter.ServerPrefix = _serverApplicationPrefix;

@@ -23,7 +23,8 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.User
         }
 
         /// <summary>
-        /// Every member gets the data source and the server; only members that already have a
+        /// Every member gets the data source and the server before any is subscribed, since a
+        /// first value may make its handler use another member; only members that already have a
         /// path are subscribed. The others subscribe themselves once they get one.
         /// </summary>
         public void Subscribe(string dataSource)
@@ -32,6 +33,9 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.User
             {
                 proxy.DataSource = dataSource;
                 proxy.Server = _server;
+            }
+            foreach (IParameterProxy proxy in _proxies)
+            {
                 if (proxy.Path != null)
                 {
                     proxy.Subscribe();
