@@ -1,4 +1,3 @@
-using System.Windows.Controls;
 using System.Xml;
 using Lornevia.CommonAndInterfaces.ManagedInterfaces;
 using Lornevia.CommonAndInterfaces.Utility;

@@ -2,12 +2,10 @@
 namespace Lornevia.SounderOperation
 {
     /// <summary>
-    /// The values of the sounder's "OperationControl/MainOperation" parameter.
+    /// Only its namespace is used (a using directive in MenuParameters/DisplayButtonParameter.cs);
+    /// no value is named.
     /// </summary>
     public enum MainOperation
     {
-        Inactive,
-        Normal,
-        Replay
     }
 }

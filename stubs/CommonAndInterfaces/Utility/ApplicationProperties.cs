@@ -7,9 +7,9 @@ namespace Lornevia.CommonAndInterfaces.Utility
     public static class ApplicationProperties
     {
         /// <summary>
-        /// The application root, whose bin folder holds the program; the host may set it.
+        /// The application root, whose bin folder holds the program.
         /// </summary>
-        public static string ApplicationRootPath { get; set; } =
+        public static string ApplicationRootPath { get; } =
             Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar));
     }
 }

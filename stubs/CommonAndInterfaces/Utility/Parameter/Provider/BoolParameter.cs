@@ -9,7 +9,6 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.Provider
         public BoolParameter Initialize(string name, string description, bool initialValue)
         {
             Name = name;
-            Description = description;
             SetObjectValue(initialValue);
             return this;
         }

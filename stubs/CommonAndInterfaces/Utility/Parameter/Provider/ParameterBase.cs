@@ -24,9 +24,7 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.Provider
 
         public string Name { get; protected set; }
 
-        public string Description { get; protected set; }
-
-        internal virtual object ObjectValue
+        internal object ObjectValue
         {
             get { return _value; }
         }
@@ -34,17 +32,12 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.Provider
         /// <summary>Stores the value converted to the parameter's own type.</summary>
         internal void SetObjectValue(object value)
         {
-            StoreValue(ConvertValue(value));
+            _value = ConvertValue(value);
             Action<ParameterBase> handler = ValueChanged;
             if (handler != null)
             {
                 handler(this);
             }
-        }
-
-        protected virtual void StoreValue(object value)
-        {
-            _value = value;
         }
 
         protected virtual object ConvertValue(object value)

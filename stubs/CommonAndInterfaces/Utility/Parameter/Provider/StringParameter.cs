@@ -9,7 +9,6 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.Provider
         public StringParameter Initialize(string name, string description, string defaultValue)
         {
             Name = name;
-            Description = description;
             SetObjectValue(defaultValue);
             return this;
         }
