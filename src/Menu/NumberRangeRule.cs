@@ -96,8 +96,8 @@ namespace Lornevia.MenuManagement.Menu
             // Limits change only when both bounds arrive; otherwise the previous range is kept.
             if (e.Maximum != null && e.Minimum != null)
             {
-                // With a sign change the limits are negated and swapped, and both are stored as
-                // Double, so Validate then parses as Double even for integer parameters.
+                // With a sign change both limits are stored as Double, so Validate then parses as
+                // Double even for integer parameters.
                 if (changeSign)
                 {
                     Max = Convert.ToDouble(e.Minimum, NumberFormatInfo.InvariantInfo)*(-1);

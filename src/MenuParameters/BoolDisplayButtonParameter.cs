@@ -25,20 +25,19 @@ namespace Lornevia.MenuManagement.MenuParameters
         }
 
         /// <summary>
-        /// Takes "1" or "true", "0" or "false"; any other text is ignored.
+        /// Takes "1" or "0"; any other text is ignored.
         /// </summary>
         public override string Value
         {
             get { return base.Value; }
             set
             {
-                int newValue = value == "1" || value == "true" ? 1 : value == "0" || value == "false" ? 0 : -1;
                 // An unchanged value is not written again, as the list writes it back on every update.
-                if (newValue < 0 || (ParameterValue != null && newValue == Convert.ToInt32(ParameterValue)))
+                if ((value != "1" && value != "0") || value == Value)
                     return;
 
                 base.Value = value;
-                _parameter.Set(newValue);
+                _parameter.Set(value == "1" ? 1 : 0);
             }
         }
 

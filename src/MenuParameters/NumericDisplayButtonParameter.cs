@@ -144,9 +144,6 @@ namespace Lornevia.MenuManagement.MenuParameters
 
         protected override string GetParameterText(object parameterValue)
         {
-            if (!IsWhole && OutputFormat != null)
-                return ((double) parameterValue).ToString(OutputFormat, NumberFormatInfo.InvariantInfo);
-
             return Convert.ToString(parameterValue, NumberFormatInfo.InvariantInfo);
         }
 

@@ -40,7 +40,9 @@ namespace Lornevia.FormsAndControls.CommonWpfControls
         {
             IList<Color> colors = EchoColors;
             if (colors == null || colors.Count == 0)
+            {
                 return;
+            }
 
             double bandWidth = ActualWidth / colors.Count;
             for (int pos = 0; pos < colors.Count; pos++)

@@ -25,8 +25,7 @@ namespace Lornevia.FormsAndControls.CommonWpfForms.OnOffMonitor
             set
             {
                 _isOn = value;
-                if (PropertyChanged != null)
-                    PropertyChanged(this, new PropertyChangedEventArgs("IsOn"));
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("IsOn"));
             }
         }
     }

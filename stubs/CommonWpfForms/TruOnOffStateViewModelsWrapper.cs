@@ -33,7 +33,9 @@ namespace Lornevia.FormsAndControls.CommonWpfForms.OnOffMonitor
         {
             string path = beamformerNode.GetXmlAttribute("parameter");
             if (path == "")
+            {
                 return;
+            }
 
             var viewModel = new TruOnOffStateViewModel(beamformerNode.GetXmlAttribute("name"));
             var parameter = new BoolParameterProxy();

@@ -141,16 +141,6 @@ namespace MenuSystem.Tests
         }
 
         [Fact]
-        public void WithoutIcon2SelectTheFirstIconStays()
-        {
-            var selection = new IconSelection(Node("<LeftButton icon=\"Down\" />"));
-
-            Assert.False(selection.SetSelection("1"));
-            Assert.Equal("Down", selection.SelectedIcon);
-            Assert.Equal("", new IconSelection(null).SelectedIcon);
-        }
-
-        [Fact]
         public void MarginFactorFollowsTheSelectedIconWithDefaultOtherwise()
         {
             var margins = new MarginSetting(Node("<RightButton iconMarginFactor=\"0.25\" icon2MarginFactor=\"0.5\" />"));

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using Lornevia.CommonAndInterfaces.Host;
@@ -100,7 +101,7 @@ namespace MenuSystem.Tests
         {
             var adapter = new PositionObjectsAdapter();
             var alarmList = new AlarmList(adapter);
-            var flags = new System.Collections.Generic.List<bool>();
+            var flags = new List<bool>();
             alarmList.OnAlarmStateChanged += isAlarm => flags.Add(isAlarm);
 
             adapter.EnterAlarm(7);

@@ -76,14 +76,11 @@ namespace Lornevia.CommonAndInterfaces.Host
         /// </summary>
         public void Add(string dataSource, string path, object value, IDictionary<string, object> attributes)
         {
-            ServerParameter parameter = GetParameter(dataSource, path);
             if (attributes != null)
             {
                 foreach (KeyValuePair<string, object> attribute in attributes)
                 {
-                    int status;
-                    string reason;
-                    parameter.SetAttribute_r(attribute.Key, attribute.Value, out status, out reason);
+                    SetAttribute(dataSource, path, attribute.Key, attribute.Value);
                 }
             }
             UpdateFromOtherProcess(dataSource, path, value);
@@ -258,30 +255,24 @@ namespace Lornevia.CommonAndInterfaces.Host
             proxy.RaiseValueChange(parameter.ObjectValue, ParameterProxy.ChangeType.PollValue, parameter);
         }
 
-        /// <summary>Sends the parameter's value to every subscriber, outside the lock.</summary>
+        /// <summary>Sends the parameter's value to every subscriber.</summary>
         private void Deliver(ServerParameter parameter, ParameterProxy.ChangeType changeType)
         {
-            List<ParameterProxy> proxies;
-            List<KeyValuePair<int, IParameterSubscriber2>> subscribers;
-            lock (_lock)
-            {
-                proxies = new List<ParameterProxy>(parameter.Proxies);
-                subscribers = new List<KeyValuePair<int, IParameterSubscriber2>>(parameter.Subscribers);
-            }
             object value = parameter.ObjectValue;
-            foreach (ParameterProxy proxy in proxies)
-            {
-                proxy.RaiseValueChange(value, changeType, parameter);
-            }
-            foreach (KeyValuePair<int, IParameterSubscriber2> subscriber in subscribers)
-            {
-                subscriber.Value.NotifyValueChanged(subscriber.Key, value, Now(), parameter);
-            }
+            Notify(parameter, proxy => proxy.RaiseValueChange(value, changeType, parameter),
+                   (cookie, subscriber) => subscriber.NotifyValueChanged(cookie, value, Now(), parameter));
         }
 
-        private void OnAttributeChanged(ParameterBase changed, string name, object value)
+        private void OnAttributeChanged(ParameterBase parameter, string name, object value)
         {
-            var parameter = (ServerParameter) changed;
+            Notify((ServerParameter) parameter, proxy => proxy.RaiseAttributeChange(name, value),
+                   (cookie, subscriber) => subscriber.NotifyAttributeChanged(cookie, name, value, parameter));
+        }
+
+        /// <summary>Tells everybody following the parameter, outside the lock.</summary>
+        private void Notify(ServerParameter parameter, Action<ParameterProxy> tellProxy,
+                            Action<int, IParameterSubscriber2> tellSubscriber)
+        {
             List<ParameterProxy> proxies;
             List<KeyValuePair<int, IParameterSubscriber2>> subscribers;
             lock (_lock)
@@ -291,11 +282,11 @@ namespace Lornevia.CommonAndInterfaces.Host
             }
             foreach (ParameterProxy proxy in proxies)
             {
-                proxy.RaiseAttributeChange(name, value);
+                tellProxy(proxy);
             }
             foreach (KeyValuePair<int, IParameterSubscriber2> subscriber in subscribers)
             {
-                subscriber.Value.NotifyAttributeChanged(subscriber.Key, name, value, parameter);
+                tellSubscriber(subscriber.Key, subscriber.Value);
             }
         }
     }

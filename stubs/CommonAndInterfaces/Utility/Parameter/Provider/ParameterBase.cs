@@ -33,11 +33,7 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.Provider
         internal void SetObjectValue(object value)
         {
             _value = ConvertValue(value);
-            Action<ParameterBase> handler = ValueChanged;
-            if (handler != null)
-            {
-                handler(this);
-            }
+            ValueChanged?.Invoke(this);
         }
 
         protected virtual object ConvertValue(object value)
@@ -74,11 +70,7 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.Provider
             }
             status = 0;
             reason = "";
-            Action<ParameterBase, string, object> handler = AttributeChanged;
-            if (handler != null)
-            {
-                handler(this, name, value);
-            }
+            AttributeChanged?.Invoke(this, name, value);
         }
     }
 }

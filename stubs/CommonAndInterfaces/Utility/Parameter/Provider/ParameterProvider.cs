@@ -199,11 +199,7 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.Provider
                 result = Failed;
                 return;
             }
-            ParameterChangedEventHandler handler = ParameterChanged;
-            if (handler != null)
-            {
-                handler(this, new ParameterChangedEventArgs(parameterName));
-            }
+            ParameterChanged?.Invoke(this, new ParameterChangedEventArgs(parameterName));
         }
 
         public void SubscribeEx1_r(string parameterName, object notificationCallback, out int cookie, out object parameterValue, out int result)

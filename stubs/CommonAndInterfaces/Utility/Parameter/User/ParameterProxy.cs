@@ -143,21 +143,13 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.User
                     attributes.Add(new ParameterAttribute(attribute.Key, attribute.Value));
                 }
             }
-            EventHandler<ValueChangeEventArgs> handler = ValueChangeEvent;
-            if (handler != null)
-            {
-                handler(this, new ValueChangeEventArgs(value, changeType, parameter, attributes));
-            }
+            ValueChangeEvent?.Invoke(this, new ValueChangeEventArgs(value, changeType, parameter, attributes));
         }
 
         /// <summary>Called by the server when an attribute of the subscribed parameter changes.</summary>
         internal void RaiseAttributeChange(string name, object value)
         {
-            EventHandler<AttributeChangeEventArgs> handler = AttributeChangeEvent;
-            if (handler != null)
-            {
-                handler(this, new AttributeChangeEventArgs(name, value));
-            }
+            AttributeChangeEvent?.Invoke(this, new AttributeChangeEventArgs(name, value));
         }
     }
 }
