@@ -14,12 +14,12 @@ namespace Lornevia.CommonAndInterfaces.Utility
         private const string DefaultFontFamily = "Arial";
 
         /// <summary>
-        /// Gives a Glyphs element that has no font the default font, so whatever text it is given
-        /// can be drawn; an element without text shows nothing.
+        /// Gives a Glyphs element that has text but no font the default font. An element without
+        /// text is left as it is: with a font and no text, Glyphs throws at its first measure.
         /// </summary>
         public GlyphsLabel(Glyphs glyphs)
         {
-            if (glyphs.FontUri == null)
+            if (glyphs.FontUri == null && !(string.IsNullOrEmpty(glyphs.UnicodeString) && string.IsNullOrEmpty(glyphs.Indices)))
             {
                 glyphs.FontUri = GetFontUri(DefaultFontFamily);
             }
