@@ -3,8 +3,9 @@ namespace Lornevia.CommonAndInterfaces.ManagedInterfaces
 {
     /// <summary>
     /// How a step is taken. The senders' names are aliases of the receiver's: No is a plain step,
-    /// Yes/Mouse/Drag free-running medium steps, Acc1 small and Acc2 large factor, and every
-    /// release name ends free running.
+    /// Yes/Mouse/Drag free-running medium steps, Acc1 small and Acc2 large factor. Every
+    /// release name ends free running: End/NormalIncrement (arrow release) with a plain step,
+    /// Increment/None (drag release) with no step.
     /// </summary>
     public enum Accelerate
     {
@@ -21,7 +22,7 @@ namespace Lornevia.CommonAndInterfaces.ManagedInterfaces
         Drag = Medium,
         End = Stop,
         NormalIncrement = Stop,
-        Increment = Stop,
-        None = Stop
+        Increment = Start,
+        None = Start
     }
 }
