@@ -72,10 +72,10 @@ namespace Lornevia.MenuManagement.Menu
         {
             switch (e.Key)
             {
-                // Escape discards the edit by reloading the shown value and forces the item
+                // Escape discards the edit by reloading the stored value and forces the item
                 // closable.
                 case Key.Escape:
-                    contextEditField.Text = _menuItemData.GetValue();
+                    ((ContextMenuItemData) _menuItemData).Value = _menuItemData.GetValue();
                     _menuItemData.CanClose = true;
                     _menuSystem.CloseContextAreas();
                     break;
