@@ -1,6 +1,8 @@
 using System;
+using System.Threading;
 using System.Windows;
 using System.Windows.Media;
+using System.Windows.Threading;
 
 namespace MenuHost
 {
@@ -17,6 +19,10 @@ namespace MenuHost
             application.Resources["LevelOneValueColor"] = Brushes.Black;
             application.Resources["LevelOneValueDisabledColor"] = Brushes.Gray;
             application.Resources["LevelOneValueSignalledColor"] = Brushes.Red;
+            // The logo that the top bar shows and drags the window by: a blank placeholder.
+            application.Resources["LorneviaLogo"] = new DrawingImage(new GeometryDrawing(Brushes.Transparent, null, new RectangleGeometry(new Rect(0, 0, 90, 30))));
+            // Answers posted to the window's thread arrive on it once Run starts.
+            SynchronizationContext.SetSynchronizationContext(new DispatcherSynchronizationContext());
             application.Run(new MainWindow());
         }
     }

@@ -26,6 +26,8 @@ namespace MenuHost
     {
         private readonly ParameterServer _parameterServer = new ParameterServer();
         private readonly LanguageManager _languageManager = new LanguageManager();
+        private readonly SkinManager _skinManager = new SkinManager();
+        private readonly TopBar _topBar = new TopBar();
         private readonly MenuSystem _menuSystem = new MenuSystem();
 
         // The host's state storage (in memory), one key per component.
@@ -36,13 +38,12 @@ namespace MenuHost
             Title = "MenuSystem host";
             Width = 1280;
             Height = 800;
-            var topBar = new TopBar();
             var bottomBar = new BottomBar();
-            DockPanel.SetDock(topBar, Dock.Top);
+            DockPanel.SetDock(_topBar, Dock.Top);
             DockPanel.SetDock(bottomBar, Dock.Bottom);
             DockPanel.SetDock(_menuSystem, Dock.Right);
-            var dockPanel = new DockPanel();
-            dockPanel.Children.Add(topBar);
+            var dockPanel = new DockPanel { LastChildFill = false };
+            dockPanel.Children.Add(_topBar);
             dockPanel.Children.Add(bottomBar);
             dockPanel.Children.Add(_menuSystem);
             Content = dockPanel;
@@ -54,7 +55,10 @@ namespace MenuHost
             var menuTree = new XmlDocument();
             menuTree.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MenuTree.xml"));
 
-            topBar.Load(menuTree.SelectSingleNode("MenuTree/TopBar"), locator);
+            _topBar.Load(menuTree.SelectSingleNode("MenuTree/TopBar"), locator);
+            ((ITopBar) _topBar).ProductSubText = "Host example";
+            int result;
+            _topBar.LoadState_r(_state.OpenKey("TopBar"), 0, null, out result);
             bottomBar.Load(menuTree.SelectSingleNode("MenuTree/BottomBar"), locator);
 
             // Only the items whose useName is listed here are shown.
@@ -66,18 +70,20 @@ namespace MenuHost
             _menuSystem.Load(menuTree.SelectSingleNode("MenuTree/MenuSystem"), locator);
             // There is no icon art, so the menu starts in text mode.
             new ParamStg(_state.OpenKey("MenuSystem")).SetBoolValue("UseIcon", false);
-            int result;
             _menuSystem.LoadState_r(_state.OpenKey("MenuSystem"), 0, null, out result);
             menu.Start();
 
             // The language manager calls its users only on a switch: this one gives every text and
             // tooltip its first value.
             _languageManager.Language = "English";
+            // So does the skin manager: this one gives every value its skin's colours.
+            _skinManager.Skin = "Day";
         }
 
         protected override void OnClosing(CancelEventArgs e)
         {
             int result;
+            _topBar.SaveState_r(_state.OpenKey("TopBar"), 0, null, out result);
             _menuSystem.SaveState_r(_state.OpenKey("MenuSystem"), 0, null, out result);
             base.OnClosing(e);
         }
@@ -91,7 +97,7 @@ namespace MenuHost
             integrator.AddService(typeof(IParameterServer), _parameterServer);
             integrator.AddService(typeof(IParameterServerDN), _parameterServer);
             integrator.AddService(typeof(ILanguageManager), _languageManager);
-            integrator.AddService(typeof(ISkinManager), new SkinManager());
+            integrator.AddService(typeof(ISkinManager), _skinManager);
             integrator.AddService(typeof(IDataSourceManager), new DataSourceManager());
             integrator.AddService(typeof(IHelpMgr), new HelpManager());
             integrator.AddService(typeof(IScreenCurtain), new ScreenCurtain());
@@ -141,8 +147,8 @@ namespace MenuHost
             Add("WindowManager/MenuShownRight", true);
             Add("WindowManager/MenuPinned", true);
             Add("Sounder/Range", 100.0, "Minimum", 5.0, "Maximum", 2000.0, "Step", 5.0, "UnitType", "Depth");
-            Add("TransceiverMgr/Pulse", 0, "ValueList", "0|CW;1|FM");
-            Add("Display/ZoomMode", "Off", "ValueList", "Off|Off;Bottom|Bottom;Pelagic|Pelagic");
+            Add("TransceiverMgr/Pulse", 0, "ValueList", "0|CW;1|FM", "Namespace", "Menu");
+            Add("Display/ZoomMode", "Off", "ValueList", "Off|Off;Bottom|Bottom;Pelagic|Pelagic", "Namespace", "Menu");
             Add("Display/ZoomFactor", 2, "Minimum", 1, "Maximum", 8, "Step", 1);
 
             // The gain of the active view: the look-up cell of each view answers its gain parameter,
@@ -152,12 +158,12 @@ namespace MenuHost
             foreach (var view in new[] {"Sounder1", "Sounder2"})
             {
                 Add("Views/" + view + "/Gain", 20.0, "Minimum", 0.0, "Maximum", 50.0,
-                    "ValueList", "0|0 dB;10|10 dB;20|20 dB;30|30 dB;40|40 dB");
+                    "ValueList", "0|0 dB;10|10 dB;20|20 dB;30|30 dB;40|40 dB", "Namespace", "Menu");
                 _parameterServer.AddLookUp("Local", "Views/" + view + "/LookUpPath", "Gain", "Views/" + view + "/Gain");
             }
             Add("Sounder/AutoGain", 0);
             Add("Sounder/GainReset", 0);
-            Add("TransceiverMgr/PingMode", 0, "ValueList", "0|Maximum;1|Interval;2|Single");
+            Add("TransceiverMgr/PingMode", 0, "ValueList", "0|Maximum;1|Interval;2|Single", "Namespace", "Menu");
             Add("Sounder/ClearEchogram", 0);
             Add("Display/Threshold", -70, "Minimum", -100, "Maximum", 0, "Step", 1);
         }
