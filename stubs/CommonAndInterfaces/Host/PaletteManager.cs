@@ -26,12 +26,6 @@ namespace Lornevia.CommonAndInterfaces.Host
             colorTable = (int[])_colorTable.Clone();
         }
 
-        public void SetColor(int index, int colorRef)
-        {
-            _colorTable[index] = colorRef;
-            NotifyObservers();
-        }
-
         public void SetColorTable(int[] colorTable)
         {
             Array.Copy(colorTable, _colorTable, Math.Min(colorTable.Length, _colorTable.Length));
