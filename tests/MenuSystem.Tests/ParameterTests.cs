@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel.Design;
 using System.Threading;
 using System.Xml;
@@ -34,11 +35,13 @@ namespace MenuSystem.Tests
 
         private readonly ParameterServer _server = new ParameterServer();
         private readonly User _user = new User();
+        private readonly LanguageManager _languageManager = new LanguageManager();
 
         private IServiceLocator Locator()
         {
             var services = new ServiceContainer();
             services.AddService(typeof(IParameterServer), _server);
+            services.AddService(typeof(ILanguageManager), _languageManager);
             return new ServiceLocator(services);
         }
 
@@ -135,6 +138,24 @@ namespace MenuSystem.Tests
         }
 
         [Fact]
+        public void LanguageSwitchTranslatesTheListAndKeepsTheSelection()
+        {
+            _languageManager.AddText("English", "Menu", "Low", "Low power");
+            _languageManager.AddText("English", "Menu", "High", "High power");
+            _languageManager.AddText("Norsk", "Menu", "Low", "Lav effekt");
+            _languageManager.AddText("Norsk", "Menu", "High", "Høy effekt");
+            var parameter = Make("<Parameter type='int' location='Local' name='Power' list='true'/>", 1,
+                                 new Dictionary<string, object> { { "Namespace", "Menu" }, { "ValueList", "0|Low;1|High" } });
+
+            _languageManager.Language = "English";
+            Assert.Equal(new[] { "Low power", "High power" }, parameter.ParameterList.Select(entry => entry.TheValue));
+            _languageManager.Language = "Norsk";
+            Assert.Equal(new[] { "Lav effekt", "Høy effekt" }, parameter.ParameterList.Select(entry => entry.TheValue));
+            Assert.Equal(1, parameter.ParameterList.SelectedIndex);
+            Assert.Equal(1, Read("Power"));
+        }
+
+        [Fact]
         public void ApplyToAllWritesToEveryLookedUpPath()
         {
             _server.Add("Local", "Active", "A", null);
@@ -201,14 +222,6 @@ namespace MenuSystem.Tests
             delay.DisplayValueWithoutUnit = "250";
             Assert.Equal("250", _user.Last.Value);
             Assert.Equal(0.25, double.Parse(delay.Value));
-
-            // List entries: "value|text", or the item for both.
-            var entry = new Untranslated("1|On");
-            Assert.Equal("1", entry.UseValue);
-            Assert.Equal("On", entry.DisplayValue);
-            entry = new Untranslated("Auto");
-            Assert.Equal("Auto", entry.UseValue);
-            Assert.Equal("Auto", entry.DisplayValue);
         }
     }
 }

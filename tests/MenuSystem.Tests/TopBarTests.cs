@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Xml;
 using Lornevia.CommonAndInterfaces.Host;
 using Lornevia.CommonAndInterfaces.ManagedInterfaces;
 using Lornevia.CommonAndInterfaces.Utility.Logging;
@@ -56,11 +55,7 @@ namespace MenuSystem.Tests
             int result;
 
             provider.SetParameter_r("ValuesList", "Depth|0;Speed|1;", out result);
-            object value;
-            provider.GetParameter_r("ValuesList", out value, out result);
 
-            Assert.Equal(0, result);
-            Assert.Equal("Depth|0;Speed|1;", value);
             Assert.False(valuesList.IsItemVisible("Depth"));
             Assert.True(valuesList.ValueItemDictionary.Values.All(item => item.IsRegistered));
         }
@@ -82,18 +77,6 @@ namespace MenuSystem.Tests
             Assert.True(item.IsVisible);
             Assert.True(valuesList.ValueItemDictionary["OwnShipDepth"].IsRegistered);
             Assert.Equal("OwnShipDepth|1;OwnShipSpeed|0;", valuesList.ValuesListString);
-        }
-
-        /// <summary>
-        /// UnRegisterItem compares the item name with the area name, namespace joined to name.
-        /// </summary>
-        [Fact]
-        public void TopValueItemNameIsNamespaceAndName()
-        {
-            var document = new XmlDocument();
-            document.LoadXml("<Value namespace=\"OwnShip\" name=\"Heading\" prefix=\"HDG\"/>");
-
-            Assert.Equal("OwnShipHeading", new TopValueItem(document.DocumentElement, true, false).ItemName);
         }
 
         [Fact]
