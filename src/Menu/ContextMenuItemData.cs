@@ -513,8 +513,8 @@ namespace Lornevia.MenuManagement.Menu
         }
 
         /// <summary>
-        /// NoAction re-enables both step buttons; LeftDown and RightDown mark exactly one button as
-        /// pressed and leave the enabled state unchanged.
+        /// NoAction re-enables both step buttons and releases them; LeftDown and RightDown mark
+        /// exactly one button as pressed and leave the enabled state unchanged.
         /// </summary>
         protected void LeftRightStateChanged(ButtonParameterEventArgs e)
         {
@@ -523,6 +523,8 @@ namespace Lornevia.MenuManagement.Menu
                 case PlusMinusState.NoAction:
                     LeftEnabled = true;
                     RightEnabled = true;
+                    LeftIsDown = false;
+                    RightIsDown = false;
                     break;
                 case PlusMinusState.LeftDown:
                     LeftIsDown = true;
@@ -642,6 +644,10 @@ namespace Lornevia.MenuManagement.Menu
                         ListItems.Clear();
                         foreach (var listItem in Parameter.ParameterList)
                         {
+                            if (!string.IsNullOrEmpty(Parameter.FalseTrueText))
+                            {
+                                listItem.TheValue = SubstituteWithFalseTrueText(listItem.TheValue, Parameter.FalseTrueText);
+                            }
                             ListItems.Add(listItem);
                         }
                     }
@@ -650,8 +656,6 @@ namespace Lornevia.MenuManagement.Menu
                         for (var i = 0; i < ListItems.Count; i++)
                         {
                             var temp = Parameter.ParameterList[i];
-                            // Entries get the false/true display text applied only on the in-place
-                            // path; a full rebuild adds them unchanged.
                             if (!string.IsNullOrEmpty(Parameter.FalseTrueText))
                             {
                                 temp.TheValue = SubstituteWithFalseTrueText(temp.TheValue, Parameter.FalseTrueText);
