@@ -335,7 +335,7 @@ namespace Lornevia.MenuManagement
             SetValueBrushes();
 
             // Any status other than OK or NotValidated gets the timeout brush.
-            if (LastInputStatus.Equals(InputStatus.OK) || LastInputStatus.Equals(InputStatus.NotValidated))
+            if (InputStatus.OK.Equals(LastInputStatus) || InputStatus.NotValidated.Equals(LastInputStatus))
             {
                 ValueColour = _validValueBrush;
             }

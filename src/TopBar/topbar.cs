@@ -722,7 +722,7 @@ namespace Lornevia.MenuManagement.TopBar
         private void MainWindow_Loaded(object sender, RoutedEventArgs e)
         {
             SetNormalizeMaximizeButtonIcon();
-            _alarmData.CheckMessages();
+            _alarmData?.CheckMessages();
         }
 
         private void MainWindow_StateChanged(object sender, EventArgs e)
@@ -791,7 +791,7 @@ namespace Lornevia.MenuManagement.TopBar
 
         private void ButtonAlarmClick(object sender, RoutedEventArgs e)
         {
-            _alarmData.OpenAlarmForm(MessageType.MTNone);
+            _alarmData?.OpenAlarmForm(MessageType.MTNone);
         }
 
         #endregion TopBar alarm button
