@@ -19,8 +19,8 @@ namespace Lornevia.MenuManagement.Menu
         }
 
         /// <summary>
-        /// Always falls back to icon 0 unless the value is listed. Returns true only when the index
-        /// actually changed.
+        /// Always falls back to icon 0 unless the value is listed and a second icon is named. Returns
+        /// true only when the index actually changed.
         /// </summary>
         public bool SetSelection(string selectionValue)
         {
@@ -28,7 +28,7 @@ namespace Lornevia.MenuManagement.Menu
             SelectedIndex = 0;
 
             if (_icon2Selections.Any(icon2Selection => selectionValue == icon2Selection) &&
-                (_buttonIconsName.Length > 1))
+                !string.IsNullOrEmpty(_buttonIconsName[1]))
             {
                 SelectedIndex = 1;
             }

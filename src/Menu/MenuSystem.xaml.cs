@@ -522,8 +522,8 @@ namespace Lornevia.MenuManagement.Menu
                     case MenuPosition.Right:
                         LevelOneCornerRadius = new CornerRadius(0, 0, 0, 5);
                         LevelTwoCornerRadius = new CornerRadius(0, 0, 0, 5);
-                        LevelOneInnerCornerRadius = new CornerRadius(0, 0, 0, 5);
-                        LevelTwoInnerCornerRadius = new CornerRadius(0, 0, 0, 5);
+                        LevelOneInnerCornerRadius = new CornerRadius(0, 0, 0, 4);
+                        LevelTwoInnerCornerRadius = new CornerRadius(0, 0, 0, 4);
                         LevelOneBackgroundBorderThickness = new Thickness(1, 0, 0, 1);
                         LevelTwoBackgroundBorderThickness = new Thickness(1, 1, 0, 1);
                         FlapsCornerRadius = new CornerRadius(0, 0, 0, 7);

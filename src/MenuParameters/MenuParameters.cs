@@ -71,7 +71,7 @@ namespace Lornevia.MenuManagement.MenuParameters
 
       if (locator == null)
       {
-        throw new ArgumentNullException("parameterNode",
+        throw new ArgumentNullException("locator",
                                         "ButtonParameter constructor must have a locator object");
       }
     }
@@ -260,9 +260,15 @@ namespace Lornevia.MenuManagement.MenuParameters
             LookUp(LookUpApplyToAllParameter,
                    _activeRootPath + _activeList[DisplayParameter.ListIndex] + "/LookUpPath");
           }
+          else
+          {
+            // An empty entry sends no look-up, so no reply would continue the chain: it moves on
+            // to the next entry at once.
+            DisplayParameter.ListIndex++;
+            PollActiveList(PollActive.Continue);
+            return;
+          }
 
-          // The index advances even when the entry is empty. This keeps ListIndex pointing at the
-          // next entry to poll.
           DisplayParameter.ListIndex++;
         }
       }
@@ -639,9 +645,9 @@ namespace Lornevia.MenuManagement.MenuParameters
                 int hr;
                 string msg;
                 _parameterBase.GetAttribute_r("Storage", out pvar, out hr, out msg);
-                // Storage is attached only when the attribute is empty and the read succeeded with
-                // hr 0, so an existing storage is never overwritten.
-                if (pvar == null && hr == 0)
+                // Storage is attached only when the attribute is empty, the read succeeded with hr 0
+                // and a storage was given, so an existing storage is never overwritten.
+                if (pvar == null && hr == 0 && storage != null)
                 {
                     _parameterBase.SetAttribute_r("Storage", storage.OpenKey("MainMenu"), out hr, out msg);
                 }

@@ -202,14 +202,15 @@ namespace Lornevia.MenuManagement.MenuParameters
                     {
                         Untranslated untranslated = _listUntranslated[i];
                         string defaultSign = i == defaultIdx ? "*" : string.Empty;
-                        if (_languageManager != null && _namespace != null)
+                        // A missing namespace is translated as an empty one, as in UpdateList.
+                        if (_languageManager != null)
                         {
-                            Add(new ParameterShowValues(_languageManager.GetString(_namespace, untranslated.DisplayValue), defaultSign));
+                            Add(new ParameterShowValues(_languageManager.GetString(_namespace ?? String.Empty, untranslated.DisplayValue), defaultSign));
                         }
                         else
                         {
-                            // Without a namespace the fallback shows UseValue, not the item text
-                            // that UpdateList shows.
+                            // Without a language manager the fallback shows UseValue, not the item
+                            // text that UpdateList shows.
                             Add(new ParameterShowValues(untranslated.UseValue, defaultSign));
                         }
                     }
